@@ -22,12 +22,23 @@ namespace ManageNetworkComputers
                 var processlist = Process.GetProcesses();
                 foreach (var theprocess in processlist)
                 {
+                    // Mono reads the name only now, and throws for a process that has ended since
+                    // the list was taken: it no longer runs, so it is passed over.
+                    string processname;
+                    try
+                    {
+                        processname = theprocess.ProcessName;
+                    }
+                    catch (System.InvalidOperationException)
+                    {
+                        continue;
+                    }
                     // Substring match; the loop condition needs an exact name.
-                    if (theprocess.ProcessName.Contains("nbtstat"))
+                    if (processname.Contains("nbtstat"))
                     {
                         howmanyprocesses += 1;
                     }
-                    processesBook.Add(theprocess.ProcessName);
+                    processesBook.Add(processname);
                 }
                 ListNetworkComputers.frmMain.countlabel.Text = howmanyprocesses.ToString();
                 howmanyprocesses = 0;
