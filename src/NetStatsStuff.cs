@@ -73,12 +73,14 @@ namespace ManageNetworkComputers
                                 }
                                 else
                                 {
-                                    breakfast.Add(a, 0).SubItems.Add(ip);
+                                    ListNetworkComputers.frmMain.customlistView1.Invoke((System.Windows.Forms.MethodInvoker)(() => breakfast.Add(a, 0).SubItems.Add(ip)));
                                 }
                             }
                         }
                     }
                 }
+                process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception)
             {
@@ -129,12 +131,14 @@ namespace ManageNetworkComputers
                                 }
                                 else
                                 {
-                                    breakfast.Add(a, 0).SubItems.Add(ip);
+                                    ListNetworkComputers.frmMain.customlistView1.Invoke((System.Windows.Forms.MethodInvoker)(() => breakfast.Add(a, 0).SubItems.Add(ip)));
                                 }
                             }
                         }
                     }
                 }
+                process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception)
             {

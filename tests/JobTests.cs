@@ -22,14 +22,23 @@ public class JobTests
     public void ScanListsOneRowPerAddressAndNoneForABadLine()
     {
         Environment.SetEnvironmentVariable("PATH", Here() + ":" + Environment.GetEnvironmentVariable("PATH"));
-        new frmMain();
-        foreach (var line in new[] { "127.0.0.1", "not an address", "127.0.0.2" })
+        var form = new frmMain();
+        var window = new Thread(() => System.Windows.Forms.Application.Run(form)) { IsBackground = true };
+        window.Start();
+        while (!frmMain.customlistView1.IsHandleCreated)
         {
-            new UrlFetcher(line).Fetch();
+            Thread.Sleep(10);
         }
+        // A thread a line, as Scan starts them: the rows arrive together while the window draws.
+        var addresses = Enumerable.Range(1, 20).Select(i => "127.0.0." + i).ToList();
+        var lookups = addresses.Concat(new[] { "not an address" }).Select(line => new Thread(new UrlFetcher(line).Fetch) { IsBackground = true }).ToList();
+        lookups.ForEach(lookup => lookup.Start());
+        Assert.True(lookups.All(lookup => lookup.Join(10000)));
         var rows = frmMain.customlistView1.Items.Cast<System.Windows.Forms.ListViewItem>()
             .Select(row => row.Text.Trim() + " " + row.SubItems[1].Text);
-        Assert.Equal(new[] { "PC1 127.0.0.1", "PC2 127.0.0.2" }, rows);
+        Assert.Equal(addresses.Select(address => "PC" + address.Substring(8) + " " + address).OrderBy(row => row), rows.OrderBy(row => row));
+        form.Invoke((System.Windows.Forms.MethodInvoker)form.Close);
+        window.Join();
     }
 
     [Fact]
