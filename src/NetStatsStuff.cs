@@ -131,14 +131,12 @@ namespace ManageNetworkComputers
                                 }
                                 else
                                 {
-                                    ListNetworkComputers.frmMain.customlistView1.Invoke((System.Windows.Forms.MethodInvoker)(() => breakfast.Add(a, 0).SubItems.Add(ip)));
+                                    breakfast.Add(a, 0).SubItems.Add(ip);
                                 }
                             }
                         }
                     }
                 }
-                process.WaitForExit();
-                process.Dispose();
             }
             catch (Exception)
             {
