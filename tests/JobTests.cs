@@ -36,7 +36,7 @@ public class JobTests
         Assert.True(lookups.All(lookup => lookup.Join(10000)));
         var rows = frmMain.customlistView1.Items.Cast<System.Windows.Forms.ListViewItem>()
             .Select(row => row.Text.Trim() + " " + row.SubItems[1].Text);
-        Assert.Equal(addresses.Select(address => "PC" + address.Substring(8) + " " + address).OrderBy(row => row), rows.OrderBy(row => row));
+        Assert.Equal(addresses.Select(address => "PC" + address.Split('.')[3] + " " + address).OrderBy(row => row), rows.OrderBy(row => row));
         form.Invoke((System.Windows.Forms.MethodInvoker)form.Close);
         window.Join();
     }
