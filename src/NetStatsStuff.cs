@@ -59,10 +59,9 @@ namespace ManageNetworkComputers
                 {
                     if (textStream.Contains("<20>"))
                     {
-                        var s = textStream;
                         // For "  PC1  <20>  UNIQUE  Registered" this gives "  PC1  " and "  UNIQUE
                         // Registered"; only the first is added, padding included.
-                        var strResult = Regex.Split(s, "<20>");
+                        var strResult = Regex.Split(textStream, "<20>");
 
                         foreach (var a in strResult)
                         {
